@@ -137,3 +137,10 @@ public class GameData {
 		PlayerPrefs.Save();
 	}
 }
+
+/// <summary>
+/// View modes stored in GameData.modoVista: EXTERIOR (0) is the outside camera.
+/// </summary>
+public enum MODO_VIEW {
+	EXTERIOR = 0
+}
