@@ -286,7 +286,7 @@ public static class Scene
 	}
 
 	// Body, box and four wheels (FL, FR, RL, RR) with their visual wheels and skid marks.
-	static WheelCollider[] Vehicle(GameObject go)
+	public static WheelCollider[] Vehicle(GameObject go)
 	{
 		go.AddComponent<Rigidbody>().mass = 333;
 		BoxCollider body = go.AddComponent<BoxCollider>();
