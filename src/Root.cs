@@ -146,6 +146,7 @@ public class Root : MonoBehaviour {
 
 		// CalidadGrafica
 		Debug.Log("QualitySettings");
+		QualitySettings.SetQualityLevel(GameData.calidad);
 
 		Debug.Log("Iniciamos FaceBook");
 		mSocial=new DGSocial();
