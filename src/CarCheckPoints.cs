@@ -121,9 +121,8 @@ public class CarCheckPoints : MonoBehaviour {
 			}
 			distanceToMissionCheckPoint = Vector3.Distance(missionCheckPoint.transform.position, transform.position);
 			gameGui.distancia = distanceToMissionCheckPoint;
-			// Arrival needs the absolute speed to be exactly 10, not 10 or less as at the start
-			// checkpoints.
-			if(distanceToMissionCheckPoint < missionCheckPoint.radious && Mathf.Abs(gameObject.GetComponent<Car>().velocidad) == 10)
+			// Arrival needs the absolute speed to be 10 or less, as at the start checkpoints.
+			if(distanceToMissionCheckPoint < missionCheckPoint.radious && Mathf.Abs(gameObject.GetComponent<Car>().velocidad) <= 10)
 			{
 				Debug.Log("Hemos llegado al destino");
 				EndMission(true);
@@ -302,10 +301,8 @@ public class CarCheckPoints : MonoBehaviour {
 	private bool StartMissionWithName(string mName)
 	{
 		missionCheckPoint = null;
-		for(int i = 0; i < checkPoints.Length; i++)
+		for(int i = 0; i < destinos.Length; i++)
 		{
-			// The loop bound comes from checkPoints but the index is used on destinos, so both
-			// arrays must have the same length.
 			if(destinos[i].NombreCheckpoint == mName)
 			{
 				missionCheckPoint = destinos[i];
@@ -333,10 +330,10 @@ public class CarCheckPoints : MonoBehaviour {
 		CheckPoint lastDest;
 		do
 		{
-			// The int overload of Random.Range excludes its upper bound, so the last entry of
-			// destinos is never picked. The loop repeats until the pick differs from the previous
-			// mission's destination.
-			lastDest = destinos[UnityEngine.Random.Range(0, checkPoints.Length - 1)];
+			// The int overload of Random.Range excludes its upper bound, so any entry of destinos
+			// can be picked. The loop repeats until the pick differs from the previous mission's
+			// destination.
+			lastDest = destinos[UnityEngine.Random.Range(0, destinos.Length)];
 		}while(lastDest == lastmissionCheckPoint);
 
 		if(StartMissionWithName(lastDest.NombreCheckpoint))

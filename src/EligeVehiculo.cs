@@ -66,7 +66,7 @@ public class EligeVehiculo : MonoBehaviour {
 			Root.instance.onCarSelected(nombre);
 			break;
 		// This case label must match the button's object name exactly as spelled.
-		case "btIzquirda":
+		case "btIzquierda":
 			Root.instance.previousVehicle();
 			break;
 		case "btDerecha":

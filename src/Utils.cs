@@ -6,8 +6,8 @@ public class Utils : MonoBehaviour
     public static bool CompareVectors(Vector3 a, Vector3 b, float angleError)
     {
         Debug.Log(a.magnitude+"  "+b.magnitude);
-        // Vectors of equal length return true before any angle check, whatever their directions.
-        if (Mathf.Approximately(a.magnitude, b.magnitude) ) return true;
+        // Vectors of different lengths are never equal; for equal lengths the angle decides.
+        if (!Mathf.Approximately(a.magnitude, b.magnitude) ) return false;
         // The cosine turns the allowed angle into a dot-product threshold; for example 10 degrees
         // gives about 0.985.
         float ae = Mathf.Cos( angleError*Mathf.Deg2Rad);
