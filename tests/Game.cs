@@ -96,9 +96,12 @@ static class Game
 		if (up) Host.Release("btUp");
 	}
 
+	// The games service's achievements screen, each name followed by a comma.
 	public static string Achievements()
 	{
 		GoogleGPGS.Instance().ShowAchievements();
-		return Host.Screen();
+		string shown = Player.Shown[Player.Shown.Count - 1];
+		Player.Shown.Clear();
+		return shown + ",";
 	}
 }

@@ -128,4 +128,21 @@ public class PhysicsTests
 		Game.Frames(10);
 		Assert.True(mark.activeSelf);
 	}
+
+	[Fact]
+	public void TheAntiRollBarPushesUpAtTheGroundedWheelWhenTheOtherHangsFree()
+	{
+		Game.Fresh();
+		GameObject ledge = new GameObject("Terrain");
+		ledge.transform.position = new Vector3(-50, -0.5f, 0);
+		ledge.AddComponent<BoxCollider>().size = new Vector3(100, 1, 100);
+		GameObject car;
+		WheelCollider[] w = Vehicle(out car, Vector3.zero, Quaternion.identity);
+		AntiRollBar bar = car.AddComponent<AntiRollBar>();
+		bar.WheelL = w[0];
+		bar.WheelR = w[1];
+		car.SetActive(true);
+		Game.Frames(4);
+		Assert.True(car.GetComponent<Rigidbody>().velocity.y > 0);
+	}
 }
