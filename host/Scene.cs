@@ -108,10 +108,16 @@ public static class Scene
 		last.next = first;
 		waypoints.SetActive(true);
 
+		Traffic(new Vector3(52, 0.05f, 80), 90, waypoints);
+	}
+
+	// An AI car that drives round the waypoints under the container.
+	public static AICar Traffic(Vector3 position, float yaw, GameObject waypoints)
+	{
 		GameObject car = new GameObject("AICar");
 		car.SetActive(false);
-		car.transform.position = new Vector3(52, 0.05f, 80);
-		car.transform.rotation = Quaternion.Euler(0, 90, 0);
+		car.transform.position = position;
+		car.transform.rotation = Quaternion.Euler(0, yaw, 0);
 		WheelCollider[] w = Vehicle(car);
 		AICar ai = car.AddComponent<AICar>();
 		ai.FL = w[0]; ai.FR = w[1]; ai.RL = w[2]; ai.RR = w[3];
@@ -121,6 +127,7 @@ public static class Scene
 		ai.isAutomatic = true;
 		ai.waypointContainer = waypoints;
 		car.SetActive(true);
+		return ai;
 	}
 
 	static BoxCollider Box(GameObject go, float x, float y, float z, float sx, float sy, float sz)

@@ -28,17 +28,7 @@ public class PhysicsTests
 			new GameObject("Waypoint").transform.parent = container.transform;
 			container.transform.GetChild(container.transform.childCount - 1).position = p;
 		}
-		GameObject car;
-		WheelCollider[] w = Vehicle(out car, new Vector3(0, 0.05f, 0), Quaternion.identity);
-		AICar ai = car.AddComponent<AICar>();
-		ai.FL = w[0]; ai.FR = w[1]; ai.RL = w[2]; ai.RR = w[3];
-		ai.GearRatio = new float[] { 4, 3, 2, 1.5f };
-		ai.velocidadMaxima = 40;
-		ai.giroMinimo = 8;
-		ai.isAutomatic = true;
-		ai.waypointContainer = container;
-		car.SetActive(true);
-		return ai;
+		return Scene.Traffic(new Vector3(0, 0.05f, 0), 0, container);
 	}
 
 	[Fact]
