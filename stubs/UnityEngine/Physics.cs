@@ -50,14 +50,13 @@ namespace UnityEngine
 	public struct ContactPoint
 	{
 		public Vector3 normal;
-		public Collider thisCollider, otherCollider;
+		public Collider thisCollider;
 	}
 
 	public class Collision
 	{
 		public Vector3 relativeVelocity;
 		public Transform transform;
-		public Collider collider;
 		public ContactPoint[] contacts;
 	}
 
@@ -226,8 +225,8 @@ namespace UnityEngine
 					Rigidbody otherBody = Body(other);
 					Collision collision = new Collision {
 						relativeVelocity = before - (otherBody != null ? otherBody.velocity : Vector3.zero),
-						transform = other.transform, collider = other,
-						contacts = new[] { new ContactPoint { normal = normal, thisCollider = own, otherCollider = other } }
+						transform = other.transform,
+						contacts = new[] { new ContactPoint { normal = normal, thisCollider = own } }
 					};
 					Player.Send(rb.gameObject, rb.touching.Contains(other) ? "OnCollisionStay" : "OnCollisionEnter", collision);
 					touching.Add(other);
@@ -235,7 +234,7 @@ namespace UnityEngine
 			}
 			foreach (Collider gone in rb.touching) {
 				if (!touching.Contains(gone) && gone) {
-					Player.Send(rb.gameObject, "OnCollisionExit", new Collision { transform = gone.transform, collider = gone, contacts = new ContactPoint[0] });
+					Player.Send(rb.gameObject, "OnCollisionExit", new Collision { transform = gone.transform, contacts = new ContactPoint[0] });
 				}
 			}
 			foreach (Collider entered in triggers) {
