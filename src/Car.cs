@@ -241,7 +241,8 @@ public class Car : MonoBehaviour {
 				sonidoSkid.Play();
 			}
 		}else{
-			if(sonidoSkid.isPlaying)
+			// A running fade has already lowered the volume, so only one fade runs at a time.
+			if(sonidoSkid.isPlaying && sonidoSkid.volume == 1)
 				StartCoroutine(FadeOutSound(sonidoSkid));
 		}
 	}

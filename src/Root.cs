@@ -180,7 +180,13 @@ public class Root : MonoBehaviour {
 
 		if (InterfaceIngame != null) Destroy(InterfaceIngame.gameObject);
 		if (ControlMovil != null) Destroy(ControlMovil.gameObject);
-		if (CocheHero != null) Destroy(CocheHero);
+		if (CocheHero != null) {
+			// The car and its interior camera go only at the end of the frame, so that camera gives
+			// up the MainCamera tag now.
+			Transform camaraDentro = CocheHero.transform.FindChild("CamaraDentro");
+			if (camaraDentro != null) camaraDentro.gameObject.tag = "Untagged";
+			Destroy(CocheHero);
+		}
 
 		MenuPrincipal=(Instantiate(instance.prefabMenuPrinciapal) as GameObject).GetComponent<Canvas>();
 
@@ -260,10 +266,10 @@ public class Root : MonoBehaviour {
 			}
 			yield return 0;
 		}
-		// Stops and clears currentMusic rather than the parameter; if another fade-in finishes in
-		// between, the track stopped is that newer one.
-		currentMusic.Stop();
-		currentMusic = null;
+		// Stops the faded track; currentMusic is cleared only while it is that track, so a newer
+		// track that finished fading in meanwhile stays current.
+		music.Stop();
+		if (currentMusic == music) currentMusic = null;
 		callback();
 	}
 

@@ -81,7 +81,7 @@ public class RulesTests
 	}
 
 	[Fact]
-	public void TheViewModeSwapsCamerasInARaceHandingTheArrowOverAndTurnsTheInteriorWheel()
+	public void TheViewModeSwapsCamerasInARaceHandingTheArrowOverTurnsTheInteriorWheelAndLeavesOneMainCameraForTheMenu()
 	{
 		Game.StartMission();
 		Host.Click("Mensaje");
@@ -114,10 +114,15 @@ public class RulesTests
 		Assert.Same(destination, outside.destino);
 		Assert.Null(GameObject.Find("CamaraDentro"));
 		Assert.All(Game.Hero.GetComponentsInChildren<MeshRenderer>(), r => Assert.True(r.enabled));
+
+		Host.Click("btModoVista");
+		Root.instance.StartMenu();
+		Assert.Single(GameObject.FindGameObjectsWithTag("MainCamera"));
+		Assert.True(Camera.main.GetComponent<CameraMenu>().enabled);
 	}
 
 	[Fact]
-	public void PauseAndUnpauseTakeTwoFramesAndMutedMusicStartsNoTrack()
+	public void PauseAndUnpauseTakeTwoFramesMutedMusicStartsNoTrackAndATrackStartedTwiceKeepsPlaying()
 	{
 		Game.ToMenu();
 		Root root = Root.instance;
@@ -144,5 +149,12 @@ public class RulesTests
 		Game.Frames(30);
 		Assert.False(root.musicaPaseo.isPlaying);
 		Assert.True(root.musicaMenu.isPlaying);
+
+		root.PlayMusic(root.musicaPaseo);
+		Game.Frames(5);
+		root.PlayMusic(root.musicaPaseo);
+		Game.Frames(60);
+		Assert.True(root.musicaPaseo.isPlaying);
+		Assert.False(root.musicaMenu.isPlaying);
 	}
 }
