@@ -4,8 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Audio;
 using System;
-using System.Collections;
-using System.Collections.Generic;
 
 using NativeDialogModes;
 

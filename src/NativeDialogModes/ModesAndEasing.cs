@@ -6,7 +6,7 @@ namespace NativeDialogModes
     public enum eModes
     {
         /// <summary>
-        /// Not referenced in the shown code, but Root.cs imports this namespace through a using
+        /// Not referenced by the scripts, but Root.cs imports this namespace through a using
         /// directive.
         /// </summary>
         WEBVIEW_DIALOG_MODE, FAST_APP_SWITCH_SHARE_DIALOG
