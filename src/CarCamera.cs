@@ -52,9 +52,8 @@ public class CarCamera : MonoBehaviour {
 
     IEnumerator OnCoroutineEndRun(IEnumerator coroutine, string callback)
     {
-        var primera = coroutine;
-        Coroutine primeraCoroutine = StartCoroutine(primera);
-        while (primera.MoveNext())
+        Coroutine primeraCoroutine = StartCoroutine(coroutine);
+        while (coroutine.MoveNext())
         {
             yield return null;
         }
@@ -65,9 +64,8 @@ public class CarCamera : MonoBehaviour {
 
     IEnumerator OnCoroutineEndRun(IEnumerator coroutine, IEnumerator callback)
     {
-        var primera = coroutine;
-        Coroutine primeraCoroutine = StartCoroutine(primera);
-        while (primera.MoveNext())
+        Coroutine primeraCoroutine = StartCoroutine(coroutine);
+        while (coroutine.MoveNext())
         {
             yield return null;
         }
@@ -178,9 +176,8 @@ public class CarCamera : MonoBehaviour {
             }
 
             /*Esto es lo que hace que el campo de vision cambie segun la velocidad*/
-            float a = car.GetComponent<Rigidbody>().velocity.magnitude;
             // Widens with speed. At 20 m/s with the defaults, 60 + 20 × 0.5 = 70 degrees.
-            GetComponent<Camera>().fieldOfView = DefaultFOV + a * zoomRatio;
+            GetComponent<Camera>().fieldOfView = DefaultFOV + car.GetComponent<Rigidbody>().velocity.magnitude * zoomRatio;
         }
     }
 

@@ -25,14 +25,14 @@ public class CheckPoint : MonoBehaviour {
 	void Start () {
 		if(arrowPrefab)
 		{
-			arrow = Instantiate(arrowPrefab, new Vector3(transform.position.x, transform.position.y + 2.5f, transform.position.z), transform.rotation) as GameObject;
+			arrow = Instantiate(arrowPrefab, new Vector3(transform.position.x, transform.position.y + 2.5f, transform.position.z), transform.rotation);
 			arrow.transform.parent = transform;
 			arrow.name = "Flecha";		
 			arrow.transform.FindChild("FlechaParent").gameObject.GetComponent<Animator>().Play("FlechaAnim");
 		}
 
 		if(circuloPrefab){
-			circulo = Instantiate(circuloPrefab) as GameObject;
+			circulo = Instantiate(circuloPrefab);
 			circulo.transform.parent = transform;
 			circulo.transform.localPosition = Vector3.zero;
 			circulo.name = "Circulo";

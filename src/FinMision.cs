@@ -79,7 +79,7 @@ public class FinMision : MonoBehaviour {
 			{
 				StartCoroutine(FadeOut(()=>
 				{
-					if(callback is System.Action){
+					if(callback != null){
 						callback();
 					}
 					Destroy(gameObject);

@@ -234,7 +234,7 @@ public class InGameGUIBehaviour : MonoBehaviour {
 			print("GameObject Ajustes");
 			if(ajustes!=null){
 				print("ajustes != null");
-				GameObject aobj=GameObject.Instantiate(ajustes) as GameObject;
+				GameObject aobj=GameObject.Instantiate(ajustes);
 				if(aobj!=null){
 					print("aobj != null");
 					aobj.GetComponent<MenuOpciones>().callback = () =>
@@ -257,7 +257,7 @@ public class InGameGUIBehaviour : MonoBehaviour {
 			print("ShowEndMission()");
 			Root.instance.PauseGame(true);
 			GameObject finNivel=Root.instance.prefabFinNivel;
-			GameObject obj=GameObject.Instantiate(finNivel) as GameObject;
+			GameObject obj=GameObject.Instantiate(finNivel);
 			FinMision finMision = obj.GetComponent<FinMision>();
 			
 			finMision.callback=()=>{

@@ -193,7 +193,7 @@ public class MenuOpciones : MonoBehaviour {
                     if(Root.CocheHero != null) {
                         Root.CocheHero.GetComponent<Car>().DeactivateMeshRenderer(true);
 
-                        GameObject camaraDentro = (GameObject) GameObject.Instantiate(Root.instance.prefabCamaraDentro);
+                        GameObject camaraDentro = GameObject.Instantiate(Root.instance.prefabCamaraDentro);
                         // The exterior branch finds this camera by this exact name.
                         camaraDentro.name = "CamaraDentro";
                         camaraDentro.transform.parent = Root.CocheHero.transform;

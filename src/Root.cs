@@ -119,7 +119,7 @@ public class Root : MonoBehaviour {
 		scRotCoche=Quaternion.Euler(new Vector3(0, -35, 0));
 				
 		// Cargamos Loader
-		Loader = (Instantiate(prefabLoader) as GameObject).GetComponent<Canvas>();
+		Loader = Instantiate(prefabLoader).GetComponent<Canvas>();
 		Debug.Log("Loader = Instantiate(Resources.Load('Menus/Loader') as GameObject).GetComponent<Canvas>()");
 
 		// Cargamos datos desde local o preferencias
@@ -161,7 +161,7 @@ public class Root : MonoBehaviour {
 
 	public void ShowLoader(Action onComplete) {
 		if (Loader == null) {
-			Loader = (Instantiate(instance.prefabLoader) as GameObject).GetComponent<Canvas>();
+			Loader = Instantiate(instance.prefabLoader).GetComponent<Canvas>();
 		}
 		Loader.GetComponent<CanvasGroup>().alpha = 0;
 		StartCoroutine( fadeInRectTransform( Loader.GetComponent<CanvasGroup>(), onComplete ) );
@@ -186,7 +186,7 @@ public class Root : MonoBehaviour {
 			Destroy(CocheHero);
 		}
 
-		MenuPrincipal=(Instantiate(instance.prefabMenuPrinciapal) as GameObject).GetComponent<Canvas>();
+		MenuPrincipal=Instantiate(instance.prefabMenuPrinciapal).GetComponent<Canvas>();
 
 		// The root's own camera is tagged again so that Camera.main resolves to it after an
 		// interior car camera held the tag.
@@ -335,19 +335,19 @@ public class Root : MonoBehaviour {
 	// Seleccionamos el coche
 	public void SeleccionCoche()	{
 		if (!ControlMovil) {
-			ControlMovil=(Instantiate(instance.prefabControlMovil) as GameObject).GetComponent<Canvas>();					
+			ControlMovil=Instantiate(instance.prefabControlMovil).GetComponent<Canvas>();					
 		}
 		if (!InterfaceIngame) {
-			InterfaceIngame=(Instantiate(instance.prefabInGame) as GameObject).GetComponent<Canvas>();				
+			InterfaceIngame=Instantiate(instance.prefabInGame).GetComponent<Canvas>();				
 		}
 		// The selection canvas starts fully transparent and fades in; onCarSelected stops this
 		// fade through fadeInSeleccionCo before fading it out.
-		CSeleccionCoche=(Instantiate(instance.prefabEligeVehiculo) as GameObject).GetComponent<Canvas>();
+		CSeleccionCoche=Instantiate(instance.prefabEligeVehiculo).GetComponent<Canvas>();
 		CSeleccionCoche.GetComponent<CanvasGroup>().alpha = 0;
 		fadeInSeleccionCo = StartCoroutine( fadeInRectTransform( CSeleccionCoche.GetComponent<CanvasGroup>(), () => {
 			return;
 		} ) );
-		carteles = Instantiate(prefabCarteles) as GameObject;
+		carteles = Instantiate(prefabCarteles);
 
 		ControlMovil.enabled=false;
 		
@@ -374,19 +374,19 @@ public class Root : MonoBehaviour {
 
 		// The "-seleccion" suffix is needed twice: onCarSelected finds the chosen car by it and
 		// destroys the unchosen ones by it.
-		GameObject coche1 = Instantiate(prefabCoche1) as GameObject;
+		GameObject coche1 = Instantiate(prefabCoche1);
 		coche1.name = "preCoche_001-seleccion";
 		coche1.transform.position = scPosCoche1;
 		coche1.transform.rotation = scRotCoche;
-		GameObject coche2 = Instantiate(prefabCoche2) as GameObject;
+		GameObject coche2 = Instantiate(prefabCoche2);
 		coche2.name = "preCoche_002-seleccion";
 		coche2.transform.position = scPosCoche2;
 		coche2.transform.rotation = scRotCoche;
-		GameObject coche3 = Instantiate(prefabCoche3) as GameObject;
+		GameObject coche3 = Instantiate(prefabCoche3);
 		coche3.name = "preCoche_003-seleccion";
 		coche3.transform.position = scPosCoche3;
 		coche3.transform.rotation = scRotCoche;
-		GameObject coche4 = Instantiate(prefabCoche4) as GameObject;
+		GameObject coche4 = Instantiate(prefabCoche4);
 		coche4.name = "preCoche_004-seleccion";
 		coche4.transform.position = scPosCoche4;
 		coche4.transform.rotation = scRotCoche;
@@ -592,8 +592,7 @@ public class Root : MonoBehaviour {
 		while(Time.timeScale > 0) {
 			// Falls from 1 to 0.5 to 0, so the game is paused two frames after the call; UnPause
 			// climbs back the same way.
-			float tmp = Mathf.Clamp((Time.timeScale-0.5f), 0,1); 
-			Time.timeScale = tmp;
+			Time.timeScale = Mathf.Clamp((Time.timeScale-0.5f), 0,1);
 			yield return 0;
 		}
 		Root.gamePaused = true;
@@ -602,8 +601,7 @@ public class Root : MonoBehaviour {
 	IEnumerator UnPause() {
 		print("IEnumerator UnPause()");
 		while(Time.timeScale < 1) {
-			float tmp = Mathf.Clamp((Time.timeScale+0.5f), 0,1); 
-			Time.timeScale = tmp;
+			Time.timeScale = Mathf.Clamp((Time.timeScale+0.5f), 0,1);
 			yield return 0;
 		}
 		Root.gamePaused = false;
