@@ -49,7 +49,7 @@ public class AICar : MonoBehaviour
 	}
 	void Start () 
 	{
-		// Set's the Weelheel's center of mass
+		// Sets the rigidbody's center of mass
 		if(centerOfMass)
 		{
 			GetComponent<Rigidbody>().centerOfMass = centerOfMass.localPosition;
@@ -72,9 +72,9 @@ public class AICar : MonoBehaviour
 		}
 		
 		//Steering Angle inverse to speed
-		float esteSigma = giroMaximo - Mathf.Abs(velocidad)/velocidadMaxima * (giroMaximo - giroMinimo);
-		FL.steerAngle = esteSigma * _giro;
-		FR.steerAngle = esteSigma * _giro;
+		float anguloGiro = giroMaximo - Mathf.Abs(velocidad)/velocidadMaxima * (giroMaximo - giroMinimo);
+		FL.steerAngle = anguloGiro * _giro;
+		FR.steerAngle = anguloGiro * _giro;
 
 		// The Engine RPM is related to the Wheel's RPM and the gear ratio
 		EngineRPM = ((FL.rpm + FR.rpm)/2) * GearRatio[CurrentGear];

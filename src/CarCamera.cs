@@ -24,7 +24,7 @@ public class CarCamera : MonoBehaviour {
 	private Vector3 localVelocity;
 	private Vector3 nextRayPos;
 	private Ray rayo;
-	private RaycastHit raycasyhit;
+	private RaycastHit raycastHit;
 	private Quaternion currentRotation;
 	private float wantedAngel;
 	private float wantedHeight;
@@ -113,10 +113,10 @@ public class CarCamera : MonoBehaviour {
             rayo = new Ray(car.position, car.rotation * Vector3.back * 4f);
             Debug.DrawRay(car.position, car.rotation * Vector3.back * 4f, Color.red);
             // Only hits colliders on layer 8, within 4 units straight behind the car.
-            if (Physics.Raycast(rayo, out raycasyhit, 4f, (1 << 8)))
+            if (Physics.Raycast(rayo, out raycastHit, 4f, (1 << 8)))
             {
                 enCollision = true;
-                distanciaColisionRayo = raycasyhit.distance;
+                distanciaColisionRayo = raycastHit.distance;
             }
             else
             {

@@ -327,16 +327,16 @@ public class CarCheckPoints : MonoBehaviour {
 	private bool StartRandomMission()
 	{
 		// El siguiente destino no puede ser el mismo del actual
-		CheckPoint lastDest;
+		CheckPoint siguienteDestino;
 		do
 		{
 			// The int overload of Random.Range excludes its upper bound, so any entry of destinos
 			// can be picked. The loop repeats until the pick differs from the previous mission's
 			// destination.
-			lastDest = destinos[UnityEngine.Random.Range(0, destinos.Length)];
-		}while(lastDest == lastmissionCheckPoint);
+			siguienteDestino = destinos[UnityEngine.Random.Range(0, destinos.Length)];
+		}while(siguienteDestino == lastmissionCheckPoint);
 
-		if(StartMissionWithName(lastDest.NombreCheckpoint))
+		if(StartMissionWithName(siguienteDestino.NombreCheckpoint))
 		{
 			distanceToMissionCheckPoint = Vector3.Distance(missionCheckPoint.transform.position, transform.position);
 			// Limit = 15 + distance × 0.45 − missions completed; e.g. 100 units after 3 missions

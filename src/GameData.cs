@@ -21,7 +21,7 @@ public class GameData {
 	/// Values are compared against MODO_VIEW; ChangeSalpicadero only acts when this is not
 	/// EXTERIOR.
 	/// </summary>
-	public static int modoVista=0; //0=cabina   1=exterior
+	public static int modoVista=0; //0=exterior   1=cabina
 
 	//ESTADISTICAS DE MISIONES
 	public static int misionesFalladas=0;

@@ -10,9 +10,9 @@ public class Utils : MonoBehaviour
         if (!Mathf.Approximately(a.magnitude, b.magnitude) ) return false;
         // The cosine turns the allowed angle into a dot-product threshold; for example 10 degrees
         // gives about 0.985.
-        float ae = Mathf.Cos( angleError*Mathf.Deg2Rad);
-        float aa = Vector3.Dot(a.normalized,b.normalized);
-        if (aa>=ae) return true;
+        float minDot = Mathf.Cos( angleError*Mathf.Deg2Rad);
+        float dot = Vector3.Dot(a.normalized,b.normalized);
+        if (dot>=minDot) return true;
         return false;
     }
 }

@@ -30,17 +30,17 @@ public class WheelRotation : MonoBehaviour {
 		rotationValue += correspondingCollider.rpm*6*Time.deltaTime;
 		
 		
-		WheelHit whRR;
+		WheelHit wheelHit;
 		
-		correspondingCollider.GetGroundHit(out whRR);
+		correspondingCollider.GetGroundHit(out wheelHit);
 		
 		
 		// Skid marks turn on above 0.15 slip and off only at or below 0.025, so between those
 		// values they keep their current state.
-		if(Mathf.Abs(whRR.sidewaysSlip) > 0.15f){
+		if(Mathf.Abs(wheelHit.sidewaysSlip) > 0.15f){
 			if(slipPrefab)
 				slipPrefab.gameObject.SetActive(true);
-		}else if(Mathf.Abs(whRR.sidewaysSlip) <= 0.025f){
+		}else if(Mathf.Abs(wheelHit.sidewaysSlip) <= 0.025f){
 			if(slipPrefab)
 				slipPrefab.gameObject.SetActive(false);
 		}
