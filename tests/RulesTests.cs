@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// The rules and branches that the jobs rest on, grouped by part.
+// The rules and branches that play rests on, grouped by part.
 public class RulesTests
 {
 	static void StopAt(Vector3 place)

@@ -3,8 +3,8 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// One test a job, played through the host's scene as a player plays it.
-public class JobTests
+// One test for each thing a player does, played through the host's scene as a player plays it.
+public class PlayTests
 {
 	static Root Root { get { return global::Root.instance; } }
 
@@ -18,7 +18,7 @@ public class JobTests
 	static int Count(string screen, string part) { return screen.Split(new[] { part }, StringSplitOptions.None).Length - 1; }
 
 	[Fact]
-	public void Job01_StartUpLoadsTheCityAndShowsTheMenuWithItsMusicAndTheSavedSettings()
+	public void StartUpLoadsTheCityAndShowsTheMenuWithItsMusicAndTheSavedSettings()
 	{
 		Game.Fresh();
 		PlayerPrefs.SetInt("soundMute", 1);
@@ -43,7 +43,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job02_TheMainMenuOpensLinksAndFadesToCarSelectionOnce()
+	public void TheMainMenuOpensLinksAndFadesToCarSelectionOnce()
 	{
 		Game.ToMenu();
 		Host.Click("btMasJuegos");
@@ -60,7 +60,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job03_RankingSignsInFirstAndShowsTheScoreThatMissionsSubmitAndTheirAchievements()
+	public void RankingSignsInFirstAndShowsTheScoreThatMissionsSubmitAndTheirAchievements()
 	{
 		Game.Start();
 		while (Root.MenuPrincipal == null) Player.Frame();
@@ -82,7 +82,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job04_SharingPostsToFacebookAfterSignInAndTweetsWithTheLinkFromMenuAndEndScreen()
+	public void SharingPostsToFacebookAfterSignInAndTweetsWithTheLinkFromMenuAndEndScreen()
 	{
 		Game.ToMenu();
 		Host.Click("btFacebook");
@@ -101,7 +101,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job05_OptionsSetSoundMusicQualityAndViewSaveOnCloseAndLeaveARaceForTheMenu()
+	public void OptionsSetSoundMusicQualityAndViewSaveOnCloseAndLeaveARaceForTheMenu()
 	{
 		Game.ToMenu();
 		Host.Click("btSetup");
@@ -134,7 +134,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job06_CarSelectionMovesBetweenFourCarsAndTheChosenOneRollsOutIntoTheRace()
+	public void CarSelectionMovesBetweenFourCarsAndTheChosenOneRollsOutIntoTheRace()
 	{
 		Game.ToMenu();
 		Host.Click("btJugar");
@@ -168,7 +168,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job07_DrivingAcceleratesThroughTheGearsSteersBrakesAndReverses()
+	public void DrivingAcceleratesThroughTheGearsSteersBrakesAndReverses()
 	{
 		Game.ToRace();
 		Game.Hero.transform.position = new Vector3(60, 0.05f, 120);
@@ -211,7 +211,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job08_AStopAtAGreenPointStartsATimedMissionThatPaysOnArrival()
+	public void AStopAtAGreenPointStartsATimedMissionThatPaysOnArrival()
 	{
 		Game.StartMission();
 		CarCheckPoints m = Game.Missions;
@@ -241,7 +241,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job09_TheEndScreenShowsTheRunAndContinueSavesAndResumes()
+	public void TheEndScreenShowsTheRunAndContinueSavesAndResumes()
 	{
 		Game.ToEndScreen();
 		int points = GameData.ultimaPuntuacion;
@@ -264,7 +264,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job10_MessagesPauseTheBackKeyClosesThemOpensOptionsReturnsToTheMenuAndQuits()
+	public void MessagesPauseTheBackKeyClosesThemOpensOptionsReturnsToTheMenuAndQuits()
 	{
 		Game.ToRace();
 		Host.Wait(26);
@@ -292,7 +292,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job11_HardCrashesAndTheFourCornersCountTowardsAchievements()
+	public void HardCrashesAndTheFourCornersCountTowardsAchievements()
 	{
 		Game.ToRace();
 		Game.Hero.transform.position = new Vector3(90, 0.05f, 60);
@@ -315,7 +315,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job12_TheCitysAICarGoesRoundItsWaypointLoop()
+	public void TheCitysAICarGoesRoundItsWaypointLoop()
 	{
 		Game.ToMenu();
 		AICar ai = GameObject.Find("AICar").GetComponent<AICar>();
@@ -329,7 +329,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job13_AnUpsideDownCarIsLiftedAndSetUpright()
+	public void AnUpsideDownCarIsLiftedAndSetUpright()
 	{
 		Game.ToRace();
 		Game.Hero.transform.position += Vector3.up;
@@ -342,7 +342,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job14_TheChaseCameraFollowsWidensWithSpeedTurnsWhenReversingAndStaysBeforeAWall()
+	public void TheChaseCameraFollowsWidensWithSpeedTurnsWhenReversingAndStaysBeforeAWall()
 	{
 		Game.ToRace();
 		Transform camera = Camera.main.transform, hero = Game.Hero.transform;
@@ -369,7 +369,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job15_SettingsAndRecordsComeBackInANewRun()
+	public void SettingsAndRecordsComeBackInANewRun()
 	{
 		Game.ToMenu();
 		Host.Click("btSetup");
@@ -391,7 +391,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job16_TheFpsBoxShowsTheFrameRateAndQualityName()
+	public void TheFpsBoxShowsTheFrameRateAndQualityName()
 	{
 		Game.ToMenu();
 		Assert.Contains("box: 60.00 Q: High", Host.Screen());
